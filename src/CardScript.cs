@@ -72,12 +72,12 @@ public class CardScript : MonoBehaviour {
 
 	void OnMouseDown(){
 		if (MainScene.Instance.gameController.gameWin == false && MainScene.Instance.gameController.paused == false) {
-			PriraDor.SoundManager.SoundTapAnimal();
+			TCore.SoundManager.SoundTapAnimal();
 		}
 	}
 
 	void Doparticles(){
-		PriraDor.SoundManager.SoundHint();
+		TCore.SoundManager.SoundHint();
 		Instantiate (particles, transform.position, Quaternion.identity);
 
 	}

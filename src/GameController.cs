@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using PriraDor;
 using System;
 using System.Collections.Generic;
 
@@ -348,7 +347,7 @@ public class GameController : MonoBehaviour {
 				MainScene.Instance.numScoreLevel += score;
 				MainScene.Instance.StartAddScore(score);
 				yield return new WaitForSeconds(0.16f);
-				PriraDor.SoundManager.SoundTrueAnimal();
+				TCore.SoundManager.SoundTrueAnimal();
 				
 				Doparticles (currentCard,selectCard);
 				

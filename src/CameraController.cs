@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits on the main camera; GameController moves the camera itself.
+/// </summary>
+public class CameraController : MonoBehaviour {
+}
