@@ -257,7 +257,7 @@ public class GameController : MonoBehaviour {
 	/// </summary>
 	private void genCardPool(int capacity) {
 		// Per-kind counts are kept in PlayerPrefs and cleared here so each pool starts from zero.
-		for (int i = 1; i < 51; ++i) {
+		for (int i = 0; i < 51; ++i) {
 			PlayerPrefs.DeleteKey("NumAnimal_OneType_Show" + i);
 		}
 		cardPool = new ArrayList();
