@@ -84,9 +84,11 @@ public class GameTests {
 		Tap (b);
 		Assert.False (a.gameObject.activeSelf || b.gameObject.activeSelf);
 		Assert.Equal (8 + points, MainScene.Instance.numScoreLevel);
+		Assert.Equal (points - 1, Engine.objects.Count (line => line.GetComponent<LinePrefManager> ()));
 		Assert.InRange (game.timePlayerUsed, usedAfter + 0.2f, usedAfter + 0.8f);
 		Program.Do ("wait 1");
 		Assert.Equal ("Score: " + (8 + points), MainScene.Instance.lScore.text);
+		Assert.DoesNotContain (Engine.objects, line => line.GetComponent<LinePrefManager> ());
 		Assert.Contains ("[sound] true_animal", output.ToString ());
 		Assert.Equal (62, Tiles (game).Length);
 	}
