@@ -44,7 +44,7 @@ public class GameTests {
 	}
 
 	static void Match (GameController game) {
-		(CardScript a, CardScript b, int points) = Pair (game);
+		(CardScript a, CardScript b, _) = Pair (game);
 		Tap (a);
 		Tap (b);
 		Program.Do ("wait 0.6");
@@ -60,7 +60,7 @@ public class GameTests {
 		Assert.Equal ((8, 8, 98f, 21), (game.cardRow, game.cardColumn, game.timePlayMax, game.numKindAnimal));
 		CardScript[] tiles = Tiles (game);
 		Assert.Equal (64, tiles.Length);
-		Assert.All (tiles, card => Assert.InRange (card.x * card.y, 1, 64));
+		Assert.All (tiles, card => Assert.True (card.x >= 1 && card.x <= 8 && card.y >= 1 && card.y <= 8));
 		foreach (IGrouping<int, CardScript> kind in tiles.GroupBy (card => card.value)) {
 			Assert.Equal (kind.Count (), 2 * CacheGame.GetNumAnimalMax (kind.Key));
 			Assert.All (kind, card => Assert.Equal (kind.Key.ToString ("00"), card.imageAnimal.sprite.name));
@@ -108,7 +108,7 @@ public class GameTests {
 	[Fact]
 	public void TilesSlideIntoEmptiedSlotsFromLevelTwo () {
 		GameController game = Load (2);
-		(CardScript a, CardScript b, int points) = Pair (game);
+		(CardScript a, CardScript b, _) = Pair (game);
 		int column = a.x;
 		Assert.True (a.y < game.cardRow);
 		Tap (a);
