@@ -15,7 +15,7 @@ public static class MainSceneBuilder {
 		card.gameObject.AddComponent<BoxCollider2D> ().size = new Vector3 (0.7f, 0.7f, 0);
 		card.gameObject.AddComponent<Animation> ();
 		card.imageAnimal = Add<SpriteRenderer> ("Animal", card.transform);
-		Renderer sparks = Add<Renderer> ("Sparks", Add<Transform> ("Particles"));
+		Renderer sparks = Add<Renderer> ("Sparks", new GameObject ("Particles").transform);
 		Add<Renderer> ("Glow", sparks.transform);
 		Add<Renderer> ("Smoke", sparks.transform);
 		card.particles = sparks.transform.parent.gameObject;
@@ -32,7 +32,7 @@ public static class MainSceneBuilder {
 		game.sSelectItem = Add<SpriteRenderer> ("SelectItem").gameObject;
 		game.sSelectItem.GetComponent<SpriteRenderer> ().enabled = false;
 		game.sTimerBar = Add<UISprite> ("TimerBar");
-		game.sTimerYellow = Add<Transform> ("TimerYellow").gameObject;
+		game.sTimerYellow = new GameObject ("TimerYellow");
 
 		MainScene scene = Add<MainScene> ("MainScene");
 		scene.gameController = game;
@@ -71,7 +71,7 @@ public static class MainSceneBuilder {
 	static T Add<T> (string name, Transform parent = null) where T : Component, new () {
 		GameObject gameObject = new GameObject (name);
 		gameObject.transform.parent = parent;
-		return typeof (T) == typeof (Transform) ? gameObject.GetComponent<T> () : gameObject.AddComponent<T> ();
+		return gameObject.AddComponent<T> ();
 	}
 
 	static void Tween (UILabel label, Action onFinished) {
