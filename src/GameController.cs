@@ -417,6 +417,9 @@ public class GameController : MonoBehaviour {
 		yield return new WaitForSeconds(0.56f);
 		if (capacity > 0) {
 			while (!DoValidate()) {
+				// ResetMap does nothing while the game is paused, so the reshuffle waits for play.
+				while (!gameToggle)
+					yield return null;
 				ResetMap ();
 			}
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -237,6 +238,17 @@ public class GameTests {
 	[Fact]
 	public void PublicCallsLoadTheirScenes () {
 		GameController game = Load (9);
+		// Paused just after a match that leaves no pair, the board is reshuffled once play resumes.
+		(CardScript a, CardScript b, _) = Pair (game);
+		CardScript[] rest = Tiles (game).Where (card => card != a && card != b).ToArray ();
+		for (int i = 0; i < rest.Length; i++) rest[i].value = 100 + i;
+		Tap (a);
+		Tap (b);
+		Program.Do ("click pauseGameToggle");
+		Assert.True (Task.Run (() => Program.Do ("wait 1")).Wait (5000));
+		Program.Do ("click pauseGameToggle");
+		Assert.True (game.DoValidate ());
+		Assert.All (Tiles (game), card => Assert.True (card.value < 100));
 		Program.Do ("click pauseGameToggle");
 		Tap (Tiles (game)[0]);
 		Assert.False (game.sSelectItem.GetComponent<SpriteRenderer> ().enabled);
