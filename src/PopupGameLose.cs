@@ -22,7 +22,7 @@ public class PopupGameLose : MonoBehaviour {
 			StartCoroutine("SetHighScore");
 		}
 		StartCoroutine ("SoundLose", 0.8f);
-		StartCoroutine ("StartShowAdmod");
+		StartCoroutine ("StartShowAdmob");
 		// Score resets to 0 so the next game or retry starts from nothing.
 		CacheGame.SetCurScore (0);
 	}
@@ -33,7 +33,7 @@ public class PopupGameLose : MonoBehaviour {
 		TCore.SoundManager.SoundGameLose ();
 	}
 
-	IEnumerator StartShowAdmod()
+	IEnumerator StartShowAdmob()
 	{
 		yield return new WaitForSeconds(2.1f);
 		ShowAdmob.Instance.ShowBigBanner ();

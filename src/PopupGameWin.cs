@@ -29,10 +29,10 @@ public class PopupGameWin : MonoBehaviour {
 		StartCoroutine ("SoundPhaoHoa", 2.0f);
 		StartCoroutine ("SoundPhaoHoa", 3.0f);
 		StartCoroutine ("SoundPhaoHoa", 5.0f);
-		StartCoroutine ("StartShowAdmod");
+		StartCoroutine ("StartShowAdmob");
 	}
 
-	IEnumerator StartShowAdmod()
+	IEnumerator StartShowAdmob()
 	{
 		yield return new WaitForSeconds(2.6f);
 		ShowAdmob.Instance.ShowBigBanner ();
