@@ -106,8 +106,8 @@ public class CardScript : MonoBehaviour {
 			CardScript cardDes = cardMatrix [x - 1, y].GetComponent<CardScript> ();
 			// With 10 columns plus border (length 12), the centre is (12-1)/2 = 5, so left-moving
 			// tiles stop before column 5.
-			int centrer = (cardMatrix.GetLength (0) - 1) / 2;
-			if (cardDes.enable == false && cardDes.x != centrer) {
+			int centre = (cardMatrix.GetLength (0) - 1) / 2;
+			if (cardDes.enable == false && cardDes.x != centre) {
 				switchCard (this, cardDes);
 			}
 		}
@@ -116,10 +116,10 @@ public class CardScript : MonoBehaviour {
 	void DoRightCenter () {
 		if (x < cardMatrix.GetLength (0) - 2) {
 			CardScript cardDes = cardMatrix [x + 1, y].GetComponent<CardScript> ();
-			int centrer = (cardMatrix.GetLength (0) - 1) / 2;
+			int centre = (cardMatrix.GetLength (0) - 1) / 2;
 			// Right-moving tiles stop before column centre+1, so the two halves never cross the
 			// middle line.
-			if (cardDes.enable == false && cardDes.x != centrer + 1) {
+			if (cardDes.enable == false && cardDes.x != centre + 1) {
 				switchCard (this, cardDes);
 			}
 		}

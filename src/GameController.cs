@@ -45,7 +45,7 @@ public class GameController : MonoBehaviour {
 
 	public int numKindAnimal;
 	private bool isHint;
-	private Vector3 sizeAffterHint;
+	private Vector3 sizeAfterHint;
 
 	//object timerBar
 	public UISprite sTimerBar;
@@ -53,7 +53,7 @@ public class GameController : MonoBehaviour {
 	private Transform trans_timerYellow;
 	private float posXtimerYellow;
 	private bool canSelect = true;
-	private int test;
+	private int tapCount;
 	private int typeLoadAnimal;
 	void Awake() {
 		trans_timerYellow = sTimerYellow.transform;
@@ -62,7 +62,7 @@ public class GameController : MonoBehaviour {
 	void Start(){
 		lineLong = new Vector3(0.91f, 7.36f, 0);    
 		linewide = new Vector3(7.32f, 0.91f, 0);  
-		sizeAffterHint = new Vector3(1.26f, 1.2f, 0);
+		sizeAfterHint = new Vector3(1.26f, 1.2f, 0);
 		levelscript = MainScene.Instance.levelController;
 		levelscript.prepLevel ();
 		particles.transform.GetChild(0).GetComponent<Renderer>().sortingLayerName = "OverLayer";
@@ -113,7 +113,7 @@ public class GameController : MonoBehaviour {
 			
 
 			if (col) {				
-				test++;
+				tapCount++;
 				selectCard = col.gameObject;
 				// The first tap only marks a tile; a second, different tile starts the match
 				// check.
@@ -317,7 +317,7 @@ public class GameController : MonoBehaviour {
 						for (int j = 0; j < lengthJ; ++j) {
 							GameObject card = array[i, j];
 							card.GetComponent<Animation>().Stop();
-							card.transform.localScale = sizeAffterHint;
+							card.transform.localScale = sizeAfterHint;
 							card.GetComponent<SpriteRenderer>().color = Color.white;
 						}
 					}

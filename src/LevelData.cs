@@ -21,7 +21,7 @@ public class LevelData {
 		findCount = 4;
 	}
 
-	public static LevelData getInstace () {
+	public static LevelData getInstance () {
 		if (instance == null) {
 			instance = new LevelData();
 		}

@@ -261,8 +261,8 @@ public class GameTests {
 		Assert.Equal ("Lv: 4", MainScene.Instance.lLevel.text);
 		Program.Do ("click backToMenu");
 		Assert.Equal (0, Application.loadedLevel);
-		LevelData data = LevelData.getInstace ();
-		Assert.Same (data, LevelData.getInstace ());
+		LevelData data = LevelData.getInstance ();
+		Assert.Same (data, LevelData.getInstance ());
 		Assert.Equal ((1, 2, 4), (data.currentLevel, data.resetCount, data.findCount));
 	}
 }
