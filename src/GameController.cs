@@ -187,8 +187,7 @@ public class GameController : MonoBehaviour {
 		int cardAt = 0;
 		for (int i = 1; i <= cardRow ; ++i) {
 			for (int j = 1; j <= cardColumn; ++j) {
-				UnityEngine.Object ob = Instantiate(card_prefab, new Vector3((77 * j) / 100f, (79 * i) / 100f, 0), Quaternion.identity);
-				GameObject card = (GameObject)ob;
+				GameObject card = (GameObject)Instantiate(card_prefab, new Vector3((77 * j) / 100f, (79 * i) / 100f, 0), Quaternion.identity);
 				int spriteIndex = (int)cardPool[cardAt];
 				card.GetComponent<CardScript>().imageAnimal.sprite = AllSprites[spriteIndex];
 				card.GetComponent<SpriteRenderer>().sortingLayerName = "CardLayer";
@@ -208,8 +207,7 @@ public class GameController : MonoBehaviour {
 		for (int i = 0; i <= cardRow + 1; ++i) {
 			for (int j = 0; j <= cardColumn + 1; ++j) {
 				if (cardMatrix[j, i] == null) {
-					UnityEngine.Object ob = Instantiate(card_prefab, new Vector3((77 * j) / 100f, (79 * i) / 100f, 0), Quaternion.identity);
-					GameObject card = (GameObject)ob;
+					GameObject card = (GameObject)Instantiate(card_prefab, new Vector3((77 * j) / 100f, (79 * i) / 100f, 0), Quaternion.identity);
 					
 					cardMatrix[j, i] = card;
 					card.SetActive(false);
@@ -265,7 +263,7 @@ public class GameController : MonoBehaviour {
 		int a = 0;
 		while (a < (capacity / 2)) {
 			// Random.Range on ints excludes the maximum, so values lie in 0..numKindAnimal-1.
-			int value = (int)Mathf.Round((float)UnityEngine.Random.Range (0, numKindAnimal));
+			int value = UnityEngine.Random.Range (0, numKindAnimal);
 			if (CacheGame.GetNumAnimalMax(value) < Maxcopies) {
 				cardPool.Add (value);
 				cardPool.Add (value);
@@ -282,11 +280,11 @@ public class GameController : MonoBehaviour {
 		}
 		//xao tron
 		for (int i = 0; i < cardPool.Count; ++i) {
-			int random = (int)Mathf.Round((float)UnityEngine.Random.Range (0, cardPool.Count - 1));
+			int random = UnityEngine.Random.Range (0, cardPool.Count - 1);
 			int b = i;
 			// Tiles in the first quarter move to the end in order; the rest move from random
 			// positions.
-			if (i >= cardPool.Count / (float) 4) {
+			if (i >= cardPool.Count / 4f) {
 				b = random;
 			}
 			cardPool.Add(cardPool[b]);
@@ -361,7 +359,7 @@ public class GameController : MonoBehaviour {
 				int timeBonus;
 				// Matches in the first third of the time give back 2 s, later ones 4 s, and only
 				// when that much time has been used.
-				if(timePlayerUsed < (float)timePlayMax / (float)3){
+				if(timePlayerUsed < timePlayMax / 3){
 					timeBonus = 2;
 				}
 				else{

@@ -86,7 +86,7 @@ public class MapRoute
 		GameObject gp = cardArray[x, y];
 		CardScript script = gp.GetComponent<CardScript>();
 		// After the start, an enabled card blocks the path unless it is the target.
-		if (count != 0 && (script.enable) == true && gp != this.card2)
+		if (count != 0 && script.enable && gp != this.card2)
 		{
 			return;
 		}
