@@ -7,8 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of the game, each loading MainScene through the example's scene builder and
-/// playing it with the example's commands.
+/// One test for each thing the game does, each loading MainScene through the example's scene
+/// builder and playing it with the example's commands.
 /// </summary>
 public class GameTests {
 	StringWriter output;

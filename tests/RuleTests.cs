@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules that the jobs rest on: MapRoute's paths and points, and the levels past 18.
+/// The rules the game rests on: MapRoute's paths and points, and the levels past 18.
 /// </summary>
 public class RuleTests {
 
